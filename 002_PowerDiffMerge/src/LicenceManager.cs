@@ -305,11 +305,11 @@ namespace PowerDiffMerge
             {
                 switch(expireDays)
                 {
-                    case LicenceValidator.ExpireDays.ERROR_DateLicenceExpired:
+                    case LicenceValidator.ExpireDays.AlreadyExpired:
                         return "Licence has already expired";
                     case LicenceValidator.ExpireDays.NeverExpires:
                         return "Licence never expires";
-                    case LicenceValidator.ExpireDays.InvalidOrMissingParameter:
+                    case LicenceValidator.ExpireDays.NotAvailable:
                         return "Error: " + licenceValidator_a.ErrorShortText + ", " + licenceValidator_a.ErrorMajorNumber ;
                     default:
                         // Any value other than the named statuses is a day count from today. For

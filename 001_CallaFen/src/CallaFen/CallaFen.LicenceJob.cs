@@ -4,6 +4,30 @@ namespace CallaFen {
         protected unsafe bu* g_lm_job;
         protected int m_lastError;
         /// <summary>
+        /// Job attribute that names the licence source: server entries such as port@host, or
+        /// licence files, separated by ';'.
+        /// </summary>
+        private const int LicenceSourceAttribute_c = 4;
+        /// <summary>
+        /// Allocates the code buffer and creates the native job, sharing the job of licenceJob
+        /// when one is given, then sets the licence source on it. The status of the last native
+        /// call is kept in m_lastError.
+        /// </summary>
+        public unsafe LicenceJob(string licenceSource, LicenceJob licenceJob) {
+            g_code = (bt*)NativeLicensing.AllocateMemory((uint)sizeof(bt));
+            bu* job = null;
+            m_lastError = NativeLicensing.CreateJob(licenceJob == null ? null : licenceJob.g_lm_job, g_code, &job);
+            g_lm_job = job;
+            if (m_lastError == 0) {
+                sbyte* source = (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(licenceSource).ToPointer();
+                try {
+                    m_lastError = NativeLicensing.SetAttribute(g_lm_job, LicenceSourceAttribute_c, source);
+                } finally {
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(new System.IntPtr(source));
+                }
+            }
+        }
+        /// <summary>
         /// Walks the stack from the innermost frame. Frame 0 fixes this assembly, and the first
         /// foreign assembly is treated as the caller. The walk stops at the second distinct foreign
         /// assembly, so only this assembly and its direct caller are passed to a.
@@ -28,6 +52,17 @@ namespace CallaFen {
             }
         }
         /// <summary>
+        /// Signature check of one assembly on the calling stack: its public key must be the one
+        /// this assembly carries.
+        /// </summary>
+        private void a(System.Reflection.Assembly assembly) {
+            byte[] ownKey = typeof(LicenceJob).Assembly.GetName().GetPublicKey() ?? new byte[0];
+            byte[] assemblyKey = assembly.GetName().GetPublicKey() ?? new byte[0];
+            if (!System.Linq.Enumerable.SequenceEqual(ownKey, assemblyKey)) {
+                throw new System.Security.SecurityException("Assembly " + assembly.GetName().Name + " is not signed with the key of CallaFen.");
+            }
+        }
+        /// <summary>
         /// Releases the native job and then the code buffer. Calling this twice frees both again,
         /// so Dispose(true) must run once only.
         /// </summary>
@@ -38,6 +73,11 @@ namespace CallaFen {
         public unsafe int ErrorMajorNumber {
             get {
                 return NativeLicensing.GetErrorNumber(g_lm_job);
+            }
+        }
+        public unsafe string ErrorShortText {
+            get {
+                return new string(NativeLicensing.GetErrorShortText(g_lm_job));
             }
         }
         public unsafe int ErrorMinorNumber {
