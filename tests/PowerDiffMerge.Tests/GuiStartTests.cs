@@ -58,7 +58,7 @@ namespace PowerDiffMerge.Tests
         [Fact]
         public void guiAssemblyHoldsTheStartWindowThatAppXamlNames()
         {
-            using (var resources = new ResourceReader(typeof(DialogService).Assembly.GetManifestResourceStream("PowerDiffMergeGUI.g.resources")))
+            using (var resources = new ResourceReader(typeof(PowerDiffMergeGUI.ApplicationInformation).Assembly.GetManifestResourceStream("PowerDiffMergeGUI.g.resources")))
             {
                 Assert.Contains("dialogviews/sessioninitialisation/sessioninitialisation.baml",
                     resources.Cast<DictionaryEntry>().Select(entry => (string)entry.Key));
