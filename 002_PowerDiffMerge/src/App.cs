@@ -166,14 +166,14 @@ namespace PowerDiffMerge
         {
             logger.Error("An unexpected error happened. Please start PowerDiffMerge anew");
             var exception = (Exception) e.ExceptionObject;
-            logger.FatalFormat("An exception occurred: ", exception);
+            logger.Fatal("An exception occurred: ", exception);
         }
 
         private void handleUnobservedTasks(object sender, UnobservedTaskExceptionEventArgs e)
         {
             logger.Error("An unexpected error happened. Please start PowerDiffMerge anew");
             Exception exception = e.Exception;
-            logger.FatalFormat("An exception occurred: ", exception);
+            logger.Fatal("An exception occurred: ", exception);
             e.SetObserved();
         }
 
@@ -287,10 +287,10 @@ namespace PowerDiffMerge
             registerMergeProtocol(serviceRegistry);
             registerPowerDiffConvert(serviceRegistry);
             registerDialogService(serviceRegistry);
+            registerLongTextMergeService(serviceRegistry);
             // Extensions are created last, so every service above is already registered when init
             // runs.
             registerExtensions(serviceRegistry);
-            registerLongTextMergeService(serviceRegistry);
         }
  
         private void shutdownServices()

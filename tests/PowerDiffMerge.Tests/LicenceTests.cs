@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Security;
 using System.Windows.Forms;
 using CallaFen;
 using PowerDiffMerge.Licence;
@@ -22,6 +23,19 @@ namespace PowerDiffMerge.Tests
                 Assert.False(validator.CheckAvailabilty("PowerDiffMerge", "1.0", 1));
                 Assert.Equal(LicenceValidator.ExpireDays.NotAvailable, validator.GetExpireDaysOfLastCheckout("PowerDiffMerge"));
                 Assert.Throws<ArgumentOutOfRangeException>(() => validator.LastVendorString);
+            }
+        }
+
+        [Fact]
+        public void validatorRefusesACallerSignedWithAnotherKey()
+        {
+            using (var validator = new LicenceValidator("27000@localhost", -1, null))
+            {
+                // Called through reflection, the first foreign assembly on the stack is mscorlib,
+                // whose public key is not CallaFen's.
+                var exception = Assert.Throws<TargetInvocationException>(() => typeof(LicenceValidator).GetMethod("Checkout")
+                    .Invoke(validator, new object[] { "PowerDiffMerge", "1.0", 1 }));
+                Assert.IsType<SecurityException>(exception.InnerException);
             }
         }
 
