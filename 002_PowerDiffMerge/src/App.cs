@@ -114,9 +114,10 @@ namespace PowerDiffMerge
             catch (Exception exception)
             {
                 // A logging failure is only written to the console, and startup continues with the
-                // steps below.
+                // steps below, which still get a logger.
                 Console.Error.Write("Could not initialize Logger properly, because of an exception:");
                 Console.Error.WriteLine(exception);
+                logger = LogManager.GetCurrentClassLogger();
             }
 
             try

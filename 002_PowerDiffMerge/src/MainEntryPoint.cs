@@ -117,9 +117,10 @@ namespace PowerDiffMerge
                     // Debug processes are named xxxxx.vshost.exe   where xxxxx.exe is the official product name
                     var processName = thisProcess.ProcessName.Replace(@".vshost", string.Empty);
 
-                    // Get currently running instances of PowerDiffMerge
+                    // Get currently running instances of PowerDiffMerge. Other instances may be
+                    // starting at the same time, so the first one found is taken.
                     var otherProcess = Process.GetProcessesByName(processName).
-                        SingleOrDefault(p => !(p.Id == thisProcess.Id));
+                        FirstOrDefault(p => !(p.Id == thisProcess.Id));
 
                     // Check result and bring the main window of the other PowerDiffMerge instance to foreground
                     if (otherProcess != null)
