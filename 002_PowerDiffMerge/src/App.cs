@@ -79,9 +79,9 @@ namespace PowerDiffMerge
             }
         }
 
-        private static void logException(Exception exception, string unexpectedErrorGettingLicence)
+        private static void logException(Exception exception, string message)
         {
-            LogManager.GetCurrentClassLogger().Fatal(unexpectedErrorGettingLicence, exception);
+            LogManager.GetCurrentClassLogger().Fatal(message, exception);
         }
 
         private static bool isRalsaroLicence()
@@ -403,8 +403,8 @@ namespace PowerDiffMerge
         private void registerMergeProtocol(ServiceRuntime.IServiceRegistry serviceRegistry)
         {
             // merge protocol
-            var mergeProsol = new MergeProtocolImpl.MergeProtocol();
-            serviceRegistry.registerService<MergeProtocolContract.IMergeProtocol>(mergeProsol, null);
+            var mergeProtocol = new MergeProtocolImpl.MergeProtocol();
+            serviceRegistry.registerService<MergeProtocolContract.IMergeProtocol>(mergeProtocol, null);
         }
 
         private void registerDialogService(ServiceRuntime.IServiceRegistry serviceRegistry)

@@ -120,10 +120,10 @@ namespace PowerDiffMerge {
       private static string getAttributeValueAsString<T>(Func<T, string> attributeStringValue) where T : Attribute
       {
           string value = null;
-          Assembly si = typeof(AssemblyInfoProperties).Assembly;
+          Assembly assembly = typeof(AssemblyInfoProperties).Assembly;
 
           // Get attribute base object
-          object[] attributes = si.GetCustomAttributes(typeof(T), false);
+          object[] attributes = assembly.GetCustomAttributes(typeof(T), false);
 
           if (attributes.Any())
           {
@@ -247,15 +247,15 @@ namespace PowerDiffMerge {
    [AttributeUsage(AttributeTargets.Assembly)]
    public sealed class AssemblyCompany2Attribute : Attribute
    {
-      private readonly string productSupport_a;
+      private readonly string companyName_a;
 
       /// <summary>
       /// Constructor
       /// </summary>
-      /// <param name="assemblyProductSupport"></param>
-      public AssemblyCompany2Attribute(string assemblyProductSupport)
+      /// <param name="assemblyCompanyName"></param>
+      public AssemblyCompany2Attribute(string assemblyCompanyName)
       {
-         productSupport_a = assemblyProductSupport;
+         companyName_a = assemblyCompanyName;
       }
 
       /// <summary>
@@ -263,7 +263,7 @@ namespace PowerDiffMerge {
       /// </summary>
       public string CompanyName
       {
-          get { return (productSupport_a); }
+          get { return (companyName_a); }
       }
    }
 

@@ -30,11 +30,11 @@ namespace PowerDiffMerge {
           exceptionMessage = loggingEvent.ExceptionObject.GetBaseException().Message;
         }
 
-        service_a.showDialog((System.Windows.Window)null, exceptionMessage, message,
+        dialogService_a.showDialog((System.Windows.Window)null, exceptionMessage, message,
           caption, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
       }
 
-      private IDialogService service_a = new DialogService();
+      private IDialogService dialogService_a = new DialogService();
     }
   }
 }

@@ -22,10 +22,10 @@ namespace PowerDiffMerge {
          // An existing log4net.config is never regenerated, so edits to it survive, and changes to
          // the application configuration apply only after it is deleted. ConfigureAndWatch then
          // reloads the file whenever it changes.
-         string log4NetConfiFileName = Path.Combine(applicationDataFolder, "log4net.config");
+         string log4NetConfigFileName = Path.Combine(applicationDataFolder, "log4net.config");
 
          // Create it if not exists
-         if(File.Exists(log4NetConfiFileName) == false)
+         if(File.Exists(log4NetConfigFileName) == false)
          {
             // The stylesheet is an embedded resource named after this class's namespace, i.e.
             // PowerDiffMerge.Logging.log4net.xslt.
@@ -63,13 +63,13 @@ namespace PowerDiffMerge {
 
                // The folder is created first, because the writer cannot create a file in a missing
                // directory.
-               using (var writer = new XmlTextWriter(log4NetConfiFileName, Encoding.UTF8))
+               using (var writer = new XmlTextWriter(log4NetConfigFileName, Encoding.UTF8))
                {
                   writer.Formatting = Formatting.Indented;
                   log4NetDoc.WriteTo(writer);
                }
 
-               if (File.Exists(log4NetConfiFileName) == false)
+               if (File.Exists(log4NetConfigFileName) == false)
                {
                   Console.Out.WriteLine(@"Copy of logging configuration failed");
                }
@@ -77,7 +77,7 @@ namespace PowerDiffMerge {
          }
 
          // Start configure and watch
-         XmlConfigurator.ConfigureAndWatch(new FileInfo(log4NetConfiFileName));
+         XmlConfigurator.ConfigureAndWatch(new FileInfo(log4NetConfigFileName));
       }
     }
   }
