@@ -173,8 +173,7 @@ namespace PowerDiffMerge
         private void handleUnobservedTasks(object sender, UnobservedTaskExceptionEventArgs e)
         {
             logger.Error("An unexpected error happened. Please start PowerDiffMerge anew");
-            Exception exception = e.Exception;
-            logger.Fatal("An exception occurred: ", exception);
+            logger.Fatal("An exception occurred: ", e.Exception);
             e.SetObserved();
         }
 

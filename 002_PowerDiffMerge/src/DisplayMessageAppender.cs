@@ -30,7 +30,7 @@ namespace PowerDiffMerge {
           exceptionMessage = loggingEvent.ExceptionObject.GetBaseException().Message;
         }
 
-        dialogService_a.showDialog((System.Windows.Window)null, exceptionMessage, message,
+        dialogService_a.showDialog(null, exceptionMessage, message,
           caption, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
       }
 

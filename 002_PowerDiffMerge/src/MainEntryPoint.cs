@@ -83,8 +83,7 @@ namespace PowerDiffMerge
                 if (args.Contains(OpenPowerDiffConvertSettings_c))
                 {
                     // Open PowerDiffConvert settings
-                    var p = new PowerDiffConvert.PowerDiffConvert();
-                    p.setupPowerDiffConvert();
+                    new PowerDiffConvert.PowerDiffConvert().setupPowerDiffConvert();
                 }
                 return ;
             }
@@ -120,7 +119,7 @@ namespace PowerDiffMerge
                     // Get currently running instances of PowerDiffMerge. Other instances may be
                     // starting at the same time, so the first one found is taken.
                     var otherProcess = Process.GetProcessesByName(processName).
-                        FirstOrDefault(p => !(p.Id == thisProcess.Id));
+                        FirstOrDefault(p => p.Id != thisProcess.Id);
 
                     // Check result and bring the main window of the other PowerDiffMerge instance to foreground
                     if (otherProcess != null)
@@ -147,7 +146,7 @@ namespace PowerDiffMerge
                             dialogService_a = new DialogService();
                         }
 
-                        dialogService_a.showDialog((Window)null,
+                        dialogService_a.showDialog(null,
                              @"PowerDiffMerge is already running",
                              @"Use the other instance or close it before starting PowerDiffMerge again",
                              @"Error starting PowerDiffMerge",
